@@ -10,6 +10,7 @@ public class Menu : MonoBehaviour
 	public GameObject LoadObject;
 	public GameObject MenuObject;
 	public GameObject SettingParent;
+	public GameObject CreditsObject;
 	[Space(10)]
 	public Slider SliderSensitive;
 	public Slider SliderSoundFX;
@@ -107,5 +108,9 @@ public class Menu : MonoBehaviour
 	
 	public void OnCredits ()
 	{
+		// The panel's back button calls this too, so each press swaps the panel and the menu.
+		bool show = !CreditsObject.activeSelf;
+		CreditsObject.SetActive (show);
+		MenuObject.SetActive (!show);
 	}
 }

@@ -85,7 +85,9 @@ public class MonsterAttack : MonoBehaviour
 		Vector3 eulerAngles = PlayerInput.active.transform.localRotation.eulerAngles;
 		// Resyncs the input's stored look angles with the camera's current rotation so control
 		// resumes without a jump.
-		PlayerInput.SetValue( new Vector2( eulerAngles.y + 180f, -eulerAngles.x ) );
+		// eulerAngles run from 0 to 360, so a look upwards comes back near 360 and is made negative.
+		float pitch = eulerAngles.x > 180f ? eulerAngles.x - 360f : eulerAngles.x;
+		PlayerInput.SetValue( new Vector2( eulerAngles.y + 180f, -pitch ) );
 		PlayerInput.ForbidMoves( false );
 		enabled = false;
 	}
