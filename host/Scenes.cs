@@ -43,12 +43,12 @@ public static class Scenes
 		music._Slider = menu.SliderMusic;
 	}
 
-	static void Prolog ()
+	public static void Prolog ()
 	{
 		var player = new GameObject ("Player", typeof(CharacterController), typeof(PlayerController), typeof(PlayerInput)) { tag = "Player" };
-		player.transform.rotation = Quaternion.Euler (0f, 180f, 0f);
 		GameObject camera = Child ("Camera", player, typeof(AudioSource), typeof(RayHit), typeof(Animation), typeof(BlurOptimized));
 		camera.transform.localPosition = new Vector3 (0f, 1.6f, 0f);
+		player.transform.rotation = Quaternion.Euler (0f, 180f, 0f);
 		foreach (HandTremor.TremorType type in Enum.GetValues (typeof(HandTremor.TremorType))) {
 			HandTremor tremor = camera.AddComponent<HandTremor> ();
 			tremor.tremorType = type;
