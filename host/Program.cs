@@ -101,11 +101,9 @@ public static class Program
 		object owner = parts.Length > 2
 			? obj.GetComponents<Component> ().FirstOrDefault (c => c.GetType ().Name == parts [1]) ?? throw new UnknownException ("no component " + parts [1])
 			: obj;
-		string name = parts [parts.Length - 1];
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		Type type = owner.GetType ();
-		return type.GetProperty (name, flags)?.GetValue (owner) ?? type.GetField (name, flags)?.GetValue (owner)
-			?? throw new UnknownException ("no member " + path);
+		MemberInfo member = owner.GetType ().GetMember (parts [parts.Length - 1], MemberTypes.Field | MemberTypes.Property,
+			BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault () ?? throw new UnknownException ("no member " + path);
+		return member is PropertyInfo property ? property.GetValue (owner) : ((FieldInfo)member).GetValue (owner);
 	}
 
 	static Component Find (string typeName) =>

@@ -220,7 +220,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1920;
+		public static int width => 1920;
 	}
 
 	public enum KeyCode { W = 119 }

@@ -72,7 +72,7 @@ namespace UnityEngine
 		public float speed = 1f;
 		public float time;
 		public float length => clip.length;
-		public float normalizedTime { get => time / length; set => time = value * length; }
+		public float normalizedTime => time / length;
 	}
 
 	/// <summary>Plays one clip at a time; a clip that does not loop stops at its end.</summary>

@@ -129,7 +129,7 @@ namespace UnityEngine
 		[field: NonSerialized] public GameObject gameObject { get; internal set; }
 		[NonSerialized] internal bool awoken;
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
 		public T GetComponentInChildren<T> () => gameObject.GetComponentInChildren<T> ();
@@ -158,8 +158,7 @@ namespace UnityEngine
 		[NonSerialized] Transform parentTransform;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform> ();
 
-		public Transform parent { get => parentTransform; set => SetParent (value); }
-		public int childCount => children.Count;
+		public Transform parent => parentTransform;
 		public Vector3 position {
 			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
 			set => localPosition = parent == null ? value : Quaternion.Inverse (parent.rotation) * (value - parent.position);
