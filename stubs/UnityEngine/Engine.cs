@@ -43,7 +43,7 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			List<MonoBehaviour> scripts = objects.ToList ().SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
+			List<MonoBehaviour> scripts = objects.SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
 			foreach (MonoBehaviour m in scripts)
 				if (Runs (m) && !m.started) {
 					m.started = true;

@@ -40,8 +40,6 @@ namespace UnityEngine
 			}
 			return near <= far ? near : -1f;
 		}
-
-		internal static IEnumerable<BoxCollider> Live () => Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<BoxCollider> ());
 	}
 
 	public class CharacterController : Collider
@@ -53,7 +51,7 @@ namespace UnityEngine
 		{
 			Vector3 p = transform.position + motion;
 			transform.position = new Vector3 (p.x, Math.Max (p.y, 0f), p.z);
-			foreach (BoxCollider box in BoxCollider.Live ().Where (b => b.isTrigger).ToList ())
+			foreach (BoxCollider box in FindObjectsOfType<BoxCollider> (false).Where (b => b.isTrigger).ToList ())
 				if (!box.Contains (transform.position))
 					inside.Remove (box);
 				else if (inside.Add (box))
@@ -75,7 +73,7 @@ namespace UnityEngine
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default;
-			foreach (BoxCollider box in BoxCollider.Live ().Where (b => !b.isTrigger)) {
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider> (false).Where (b => !b.isTrigger)) {
 				float d = box.Cast (origin, direction, hitInfo.collider ? hitInfo.distance : maxDistance);
 				if (d >= 0f)
 					hitInfo = new RaycastHit { collider = box, distance = d };
