@@ -103,7 +103,7 @@ public static class Scenes
 		total._AudioSource = door.GetComponent<AudioSource> ();
 		total.clipAudio = Clip ("Slam", 1.5f);
 
-		GameObject ball = Animated ("Ball", new Vector3 (3f, 0.5f, -45f), "Roll", 1f, typeof(AudioSource));
+		GameObject ball = Animated ("Ball", new Vector3 (3f, 0.5f, -45f), "Roll", 0.8f, typeof(AudioSource));
 		ball.GetComponent<Animation> ().wrapMode = WrapMode.Loop;
 		ball.GetComponent<AudioSource> ().clip = Clip ("Rolling", 1f);
 		ball.GetComponent<AudioSource> ().loop = true;

@@ -138,7 +138,7 @@ public class HandTremor : MonoBehaviour
 	public static void EnableTremor( TremorType type )
 	{
 		foreach( HandTremor ball in allTremors )
-			if( ball.tremorType == type )
+			if( ball.tremorType == type && !ball.isActive )
 			{
 				ball.isActive = true;
 				ball.Awake();

@@ -160,6 +160,8 @@ public class KidBehaviour : MonoBehaviour
 			EnableCrying();
 			// extraDistance keeps the volume above zero at the moment of entry.
 			startDistance = Vector3.Distance( player.position, kidSource.transform.position ) + extraDistance;
+			// LateUpdate holds the kid at these until it turns to the player.
+			kidCurrentRotation = LookRot = kidTransform.rotation;
 			met = true;
 		}
 	}

@@ -26,6 +26,8 @@ public class KidEvent : MonoBehaviour
 			kidBehaviour.DisableKid( 1.5f );
 			// Holds the player still for 2 seconds while the scare plays.
 			kidBehaviour.playerController.ProhibitWalk( 2f );
+			// The scare plays once.
+			enabled = false;
 		}
 	}
 }

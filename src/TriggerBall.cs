@@ -109,7 +109,7 @@ public class TriggerBall : MonoBehaviour
   {
     while (true)
     {
-      float t = ballAnimation[animName].normalizedTime % ballAnimation[animName].length;
+      float t = ballAnimation[animName].normalizedTime % 1f;
       if (t >= 0.95f)
       {
         break;

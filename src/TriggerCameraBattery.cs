@@ -29,8 +29,8 @@ public class TriggerCameraBattery : MonoBehaviour
 
     if (other.tag == "Player")
     {
-      // triggered is never set, so entering again schedules the status change again.
       Invoke("SetStatus", delay);
+      triggered = true;
     }
   }
 

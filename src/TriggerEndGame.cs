@@ -13,8 +13,8 @@ public class TriggerEndGame : MonoBehaviour
     if (enabled == false) return;
     if (other.gameObject.tag == "Player" && !played)
     {
-      // played is set only when Play runs, so entering again during the delay schedules it again.
       Invoke("Play", delay);
+      played = true;
     }
   }
 

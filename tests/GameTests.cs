@@ -204,7 +204,9 @@ public class GameTests
 		Enter ("TremorTrigger");
 		Run ("wait 1.8");
 		Assert.True (Shaking ());
-		Run ("wait 1.5");
+		// Enabling a shaking tremor again starts no second shake that outlasts the first.
+		HandTremor.EnableTremor (HandTremor.TremorType.LightStress);
+		Run ("wait 0.8");
 		Assert.False (Shaking ());
 	}
 
@@ -299,6 +301,7 @@ public class GameTests
 		Player.position = new Vector3 (0f, 0f, -72f);
 		Run ("wait 0.0167");
 		Assert.True (crying.volume > far);
+		Assert.Equal (Quaternion.identity, Find ("Kid").transform.rotation);
 		Enter ("KidLastTrigger");
 		Assert.False (crying.isPlaying);
 		Assert.False (Find<SkinnedMeshRenderer> ("KidArmed").enabled);
@@ -316,6 +319,10 @@ public class GameTests
 		Assert.Equal (z, Player.position.z);
 		Run ("wait 0.6");
 		Assert.True (Player.position.z < z);
+		Player.position = new Vector3 (0f, 0f, -70f);
+		Enter ("KidLastTrigger");
+		Run ("wait 1");
+		Assert.Equal (1, Count ("animation Flash played on WhiteFlash"));
 	}
 
 	/// <summary>Shows the monster, turns the player up to its head, vibrates, holds the player, then gives control back.</summary>
