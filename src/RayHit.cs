@@ -41,7 +41,7 @@ public class RayHit : MonoBehaviour
         _AudioSource.clip = ClipScreap;
         _AudioSource.Play();
         animation.Play("AttackB");
-        StartCoroutine(MakeDissapiar(hit.transform, 2));
+        StartCoroutine(MakeDisappear(hit.transform, 2));
         removed = true;
       }
     }
@@ -51,7 +51,7 @@ public class RayHit : MonoBehaviour
   /// Slides the object backward for the given seconds, with a sideways jolt on about one frame in
   /// four, then destroys it.
   /// </summary>
-  IEnumerator MakeDissapiar(Transform obj, float time)
+  IEnumerator MakeDisappear(Transform obj, float time)
   {
     float startTime = Time.time;
     while(Time.time - startTime <= time)
