@@ -137,11 +137,11 @@ public class HandTremor : MonoBehaviour
 
 	public static void EnableTremor( TremorType type )
 	{
-		foreach( HandTremor ball in allTremors )
-			if( ball.tremorType == type && !ball.isActive )
+		foreach( HandTremor tremor in allTremors )
+			if( tremor.tremorType == type && !tremor.isActive )
 			{
-				ball.isActive = true;
-				ball.Awake();
+				tremor.isActive = true;
+				tremor.Awake();
 			}
 	}
 
@@ -156,16 +156,16 @@ public class HandTremor : MonoBehaviour
 
 	public static void DisableTremor( TremorType type )
 	{
-		foreach( HandTremor ball in allTremors )
-			if( ball.tremorType == type )
-				ball.StartCoroutine( ball.Disabling( 0f ) );
+		foreach( HandTremor tremor in allTremors )
+			if( tremor.tremorType == type )
+				tremor.StartCoroutine( tremor.Disabling( 0f ) );
 	}
 
 	public static void DisableTremor( TremorType type, float time )
 	{
-		foreach( HandTremor ball in allTremors )
-			if( ball.tremorType == type )
-				ball.StartCoroutine( ball.Disabling( time ) );
+		foreach( HandTremor tremor in allTremors )
+			if( tremor.tremorType == type )
+				tremor.StartCoroutine( tremor.Disabling( time ) );
 	}
 	IEnumerator Disabling( float t )
 	{
