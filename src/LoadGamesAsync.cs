@@ -28,8 +28,7 @@ public class LoadGamesAsync : MonoBehaviour {
 		{
 			// AsyncOperation.progress is 0 to 1, so pRounded is 0 to 100 and the bar reaches 12.02
 			// * 100 = 1202 units at full.
-			float p = async.progress*100;
-			pRounded = Mathf.RoundToInt(p);
+			pRounded = Mathf.RoundToInt(async.progress*100);
 
 			ImageLoad.rectTransform.sizeDelta = new Vector2( 12.02f*pRounded ,ImageLoad.rectTransform.sizeDelta.y);  
 
@@ -68,7 +67,7 @@ public class LoadGamesAsync : MonoBehaviour {
 			tm += Time.deltaTime;
 
 			if (tm >= 0.5f) {
-				Instantiate (PrefabLadon, new Vector3 (0, 0, 0), PrefabLadon.transform.rotation);
+				Instantiate (PrefabLadon, Vector3.zero, PrefabLadon.transform.rotation);
 				tm = 0;
 			}
 		}

@@ -51,7 +51,7 @@ public class Menu : MonoBehaviour
 			tm += Time.deltaTime;
 			
 			if (tm >= 0.2f) {
-				Instantiate (PrefabLadon, new Vector3 (0, 0, 0), PrefabLadon.transform.rotation);
+				Instantiate (PrefabLadon, Vector3.zero, PrefabLadon.transform.rotation);
 				tm = 0;
 			}
 			
@@ -66,9 +66,7 @@ public class Menu : MonoBehaviour
 		AsyncOperation async = SceneManager.LoadSceneAsync ("Prolog", LoadSceneMode.Single);
 		
 		while (!async.isDone) {
-			float p = async.progress * 100;
-
-			pRounded = Mathf.RoundToInt (p);
+			pRounded = Mathf.RoundToInt (async.progress * 100);
 			// Progress 0 to 1 maps to a bar width of 0 to 1202 units.
 			ImageLoad.rectTransform.sizeDelta = new Vector2 (12.02f * pRounded, ImageLoad.rectTransform.sizeDelta.y);
 			yield return true;

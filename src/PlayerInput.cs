@@ -163,7 +163,7 @@ public class PlayerInput : MonoBehaviour
     }
     // Never empty here, because UpdateMouseAbsolute adds a delta before averaging; an empty list
     // would divide by zero.
-    return average / (float)mouseDeltas.Count;
+    return average / mouseDeltas.Count;
   }
 
   void UpdateMouseAbsolute()
@@ -174,7 +174,7 @@ public class PlayerInput : MonoBehaviour
     {
       if (cameraTouch != null)
       {
-        mouseDelta = new Vector2(cameraTouch.Value.deltaPosition.x, cameraTouch.Value.deltaPosition.y);
+        mouseDelta = cameraTouch.Value.deltaPosition;
       }
     }
     else
@@ -184,7 +184,7 @@ public class PlayerInput : MonoBehaviour
       mouseDelta = new Vector2(Input.GetAxis("Mouse X") * 8, Input.GetAxis("Mouse Y") * 8);
     }
 
-    mouseDelta = Vector2.Scale(mouseDelta, new Vector2(sensitivity.x, sensitivity.y));
+    mouseDelta = Vector2.Scale(mouseDelta, sensitivity);
 
     mouseDeltas.Add(mouseDelta * prefSense);
     //Keep the mouse deltas buffer the desired length.
