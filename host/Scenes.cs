@@ -215,7 +215,7 @@ public static class Scenes
 		trigger.transform.position = new Vector3 (0f, 0f, z);
 		var box = trigger.GetComponent<BoxCollider> ();
 		box.isTrigger = true;
-		box.center = new Vector3 (0f, 1f, 0f);
+		box.center = Vector3.up;
 		box.size = new Vector3 (8f, 4f, 1f);
 		foreach (Type type in more)
 			trigger.AddComponent (type);

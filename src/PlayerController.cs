@@ -33,7 +33,7 @@ public class PlayerController : MonoBehaviour
             Vector3 move = transform.forward * BoolToFloat(walking);
             // Flattening keeps looking up or down from changing speed; a zero vector stays zero
             // when not walking.
-            move = Vector3.ProjectOnPlane(move, new Vector3(0, 1, 0)).normalized;
+            move = Vector3.ProjectOnPlane(move, Vector3.up).normalized;
 			// Gravity goes through the same walkSpeed and deltaTime scaling, so its real pull
 			// depends on walkSpeed.
 			move -= Vector3.up * gravity * Time.deltaTime;
